@@ -13,8 +13,8 @@ namespace Sentry.Serilog
     /// </summary>
     public class SentrySerilogOptions : SentryOptions
     {
-        public LogEventLevel MinimumBreadcrumbLevel { get; set; } = LogEventLevel.Information;
-        public LogEventLevel MinimumEventLevel { get; set; } = LogEventLevel.Error;
+        public LogEventLevel MinimumBreadcrumbLevel { get; set; }
+        public LogEventLevel MinimumEventLevel { get; set; }
     }
 
     public static class SentrySinkExtensions
