@@ -63,12 +63,13 @@ namespace Plugin.Tests
                 logger.Debug("debug");
                 logger.Warning(boom, "warning");
                 logger.Fatal(boom, "fatal");
+                logger.Fatal("fatal {Code}", 4);
             }
 
             Assert.Equal(new[]
             {
                 "Error failed 1 | boom", "Error failed 2", "Info info 3",
-                "Warn verbose", "Warn debug", "Warn warning", "Warn fatal"
+                "Warn verbose", "Warn debug", "Warn warning", "Error fatal | boom", "Error fatal 4"
             }, log.Lines);
         }
 

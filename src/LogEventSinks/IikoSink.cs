@@ -21,15 +21,15 @@ namespace Plugin.LogEventSinks
         {
             var message = logEvent.RenderMessage(_formatProvider);
             
-            // Only errors carry the exception to the host; for other levels the exception is
-            // dropped.
-            if (logEvent.Level == LogEventLevel.Error && logEvent.Exception != null)
+            // Only errors and fatal events carry the exception to the host; for other levels the
+            // exception is dropped.
+            if (logEvent.Level >= LogEventLevel.Error && logEvent.Exception != null)
             {
                 PluginContext.Log.Error(message, logEvent.Exception);
                 return;
             }
 
-            if (logEvent.Level == LogEventLevel.Error)
+            if (logEvent.Level >= LogEventLevel.Error)
             {
                 PluginContext.Log.Error(message);
                 return;
@@ -41,7 +41,7 @@ namespace Plugin.LogEventSinks
                 return;
             }
             
-            // Verbose, Debug, Warning and Fatal all end up here as warnings.
+            // Verbose, Debug and Warning all end up here as warnings.
             PluginContext.Log.Warn(message);
         }
     }
