@@ -115,7 +115,7 @@ namespace Plugin
 
         #endregion
 
-        #region Implementation of IPlugin
+        #region Implementation of IFrontPlugin
         /// <inheritdoc />
         public void Dispose()
         {
